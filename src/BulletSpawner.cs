@@ -55,7 +55,7 @@ public class BulletSpawner : MonoBehaviour // 총알 스포너
             if (timeAfterSpawn >= spawnRate)
             {
                 // 생성 주기 재설정
-                spawnRate = UnityEngine.Random.Range(spawnRateMin, spawnRateMax);
+                spawnRate = Random.Range(spawnRateMin, spawnRateMax);
 
                 // 마지막 생성 후 시간 초기화
                 timeAfterSpawn = 0;
