@@ -60,8 +60,6 @@ public class BulletSpawner : MonoBehaviour // 총알 스포너
                 // 마지막 생성 후 시간 초기화
                 timeAfterSpawn = 0;
 
-                target = target.transform;
-
                 // "Bullet" 이름을 가진 오브젝트를 현재 위치에 생성
                 Bullet bullet = ObjectPooling.GetObject();
                 // The parent is set before position and rotation so that shoot() can reset the
