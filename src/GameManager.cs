@@ -72,7 +72,7 @@ public class GameManager : MonoBehaviour
     public void EndGame()
     {
         isGameOver = true;
-        gameoverText.gameObject.SetActive(true);
+        gameoverText.SetActive(true);
 
         // The key is the difficulty name, so each difficulty keeps its own record; a missing key
         // reads as 0.
