@@ -64,7 +64,7 @@ public class BulletSpawner : MonoBehaviour // 총알 스포너
                 Bullet bullet = ObjectPooling.GetObject();
                 // The parent is set before position and rotation so that shoot() can reset the
                 // local rotation against the spawner's orientation.
-                bullet.transform.SetParent(this.gameObject.transform);
+                bullet.transform.SetParent(transform);
                 bullet.transform.position = transform.position;
                 bullet.transform.rotation = transform.rotation;
                 bullet.shoot();
